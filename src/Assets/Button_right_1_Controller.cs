@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class Button_right_1_Controller : MonoBehaviour, IPointerDownHandler, IPointerUpHandler  {
+
+	public MainController mainController;
+
+	void Start () {
+		
+	}
+
+	void Update () {
+		
+	}
+
+	public void OnPointerDown (PointerEventData eventData) 
+	{
+		mainController.commands.player_1.right = true;
+	}
+
+	public void OnPointerUp (PointerEventData eventData) 
+	{
+		mainController.commands.player_1.right = false;
+	}
+}
