@@ -174,8 +174,7 @@ public static class Program {
 				shown += " velocity=" + Format (body.velocity) + " useGravity=" + body.useGravity;
 				break;
 			case Collider collider:
-				IEnumerable<string> ignored = objects.Values.Where (o => o.GetComponent<Collider> () != null && Physics.GetIgnoreCollision (collider, o.GetComponent<Collider> ())).Select (o => o.name);
-				shown += " ignores=" + (ignored.Any () ? string.Join (",", ignored) : "none");
+				shown += " ignores=" + Listed (objects.Values.Where (o => Physics.GetIgnoreCollision (collider, o.GetComponent<Collider> ())).Select (o => o.name));
 				break;
 			case Camera camera:
 				shown += " fieldOfView=" + Format (camera.fieldOfView);
@@ -211,7 +210,11 @@ public static class Program {
 
 	// The commands that are on for a player.
 	static string Format (MainController.Commands.PlayerCommandsUniversal commands) {
-		string on = string.Join (",", new [] { commands.left ? "left" : null, commands.right ? "right" : null, commands.up ? "up" : null }.Where (c => c != null));
-		return on == "" ? "none" : on;
+		return Listed (new [] { commands.left ? "left" : null, commands.right ? "right" : null, commands.up ? "up" : null }.Where (c => c != null));
+	}
+
+	static string Listed (IEnumerable<string> names) {
+		string listed = string.Join (",", names);
+		return listed == "" ? "none" : listed;
 	}
 }
