@@ -87,7 +87,7 @@ public class GameController : MonoBehaviour {
 		if (ballColliderDisabledFlag == 1)
 		{
 			ball_refl = GameObject.Find ("Ball").transform.position.x < 0 ? -1 : +1;
-			GameObject.Find ("Ball").transform.position = new Vector3 ((float)ball_refl * outoffield, random_y_ball_position, 0);// Out of Field
+			GameObject.Find ("Ball").transform.position = new Vector3 (ball_refl * outoffield, random_y_ball_position, 0);// Out of Field
 			ballColliderDisabledFlag++;
 		} else if (ballColliderDisabledFlag == 20)
 		{
