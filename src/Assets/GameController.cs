@@ -78,16 +78,16 @@ public class GameController : MonoBehaviour {
 
 
 	void SetInitialPosition() {
-		float random_x_ball_position = 4.0f;
-		float random_y_ball_position = 3.0f;
-		float random_x_player_position = 4.0f;
-		float random_y_player_position = 1.0f;
+		float x_ball_position = 4.0f;
+		float y_ball_position = 3.0f;
+		float x_player_position = 4.0f;
+		float y_player_position = 1.0f;
 		int   outoffield = 1000;
 
 		if (ballColliderDisabledFlag == 1)
 		{
 			ball_refl = GameObject.Find ("Ball").transform.position.x < 0 ? -1 : +1;
-			GameObject.Find ("Ball").transform.position = new Vector3 (ball_refl * outoffield, random_y_ball_position, 0);// Out of Field
+			GameObject.Find ("Ball").transform.position = new Vector3 (ball_refl * outoffield, y_ball_position, 0);// Out of Field
 			ballColliderDisabledFlag++;
 		} else if (ballColliderDisabledFlag == 20)
 		{
@@ -95,13 +95,13 @@ public class GameController : MonoBehaviour {
 			ballColliderDisabledFlag++;
 		} else if (ballColliderDisabledFlag == 30)
 		{
-			GameObject.Find ("Ball").transform.position = new Vector3 (ball_refl * -random_x_ball_position, outoffield, 0);// Out of Field
+			GameObject.Find ("Ball").transform.position = new Vector3 (ball_refl * -x_ball_position, outoffield, 0);// Out of Field
 			ballColliderDisabledFlag++;
 		} else if (ballColliderDisabledFlag == 31)
 		{
-			GameObject.Find ("Ball").transform.position = new Vector3 (ball_refl * -random_x_ball_position, random_y_ball_position, 0);
-			GameObject.Find ("Player_1").transform.position = new Vector3 (-random_x_player_position, random_y_player_position, 0);
-			GameObject.Find ("Player_2").transform.position = new Vector3 (random_x_player_position, random_y_player_position, 0);
+			GameObject.Find ("Ball").transform.position = new Vector3 (ball_refl * -x_ball_position, y_ball_position, 0);
+			GameObject.Find ("Player_1").transform.position = new Vector3 (-x_player_position, y_player_position, 0);
+			GameObject.Find ("Player_2").transform.position = new Vector3 (x_player_position, y_player_position, 0);
 			ballColliderDisabledFlag = 0;
 		} else if (ballColliderDisabledFlag > 0) {
 			ballColliderDisabledFlag++;
